@@ -11,6 +11,7 @@ public class AdsPlayer : SingletonMono<AdsPlayer>
     {
         // The package must be added before any menu is created from it in Update.
         UIPackage.AddPackage("UI/UI");
+        UI.UIBinder.BindAll();
         UIConfig.buttonSound = Resources.Load<AudioClip>("Audios/pop_button");
         Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID");
     }

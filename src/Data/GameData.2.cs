@@ -16,6 +16,23 @@ namespace Data {
         None = 0,
     }
 
+    /// <summary>
+    /// The prefabs that ResManager loads, by name.
+    /// </summary>
+    public enum ElementPrefabType {
+        Player = 0,
+        Men = 1,
+        Block = 2,
+        JianCi = 3,
+        KaiGuan = 4,
+        JiGuan = 5,
+        HuangTu = 6,
+    }
+
+    public enum ColliderType {
+        Player = 0,
+    }
+
     public enum PlayerStateType {
         None = -1,
         Idle = 0,
