@@ -127,8 +127,10 @@ public class StageTests : GameTest
         Engine.Hold(KeyCode.D, true);
         Engine.Step();
         Engine.Hold(KeyCode.D, false);
+        Engine.Hold(KeyCode.A, true);
         Engine.Run(0.3f);
-        Assert.False(Player.enabled);
+        Engine.Hold(KeyCode.A, false);
+        Assert.Equal((2, false), (Player.Y, Player.enabled));
         Assert.Equal(1, Printed("sound: bossdead"));
         Assert.Equal(1, Calls.Count(call => call == "StartLevel Level_1"));
         Engine.Run(0.3f);
