@@ -29,7 +29,10 @@ namespace FairyGUI
     {
         readonly List<EventCallback0> callbacks = new List<EventCallback0>();
 
-        public void Add(EventCallback0 callback) => callbacks.Add(callback);
+        public void Add(EventCallback0 callback)
+        {
+            callbacks.Add(callback);
+        }
 
         internal void Call()
         {
@@ -46,7 +49,10 @@ namespace FairyGUI
         public bool enabled = true;
         public readonly EventListener onClick = new EventListener();
 
-        public GComponent asCom => this as GComponent;
+        public GComponent asCom
+        {
+            get { return this as GComponent; }
+        }
 
         // A click from the host: nothing when disabled, else the button sound and the callbacks.
         public void Click()
@@ -93,12 +99,35 @@ namespace FairyGUI
         readonly List<Controller> controllers = new List<Controller>();
         readonly List<Transition> transitions = new List<Transition>();
 
-        public int numChildren => children.Count;
-        public GObject GetChild(string name) => children.Find(c => c.name == name);
-        public GObject GetChildAt(int index) => children[index];
-        public Controller GetControllerAt(int index) => controllers[index];
-        public Transition GetTransition(string name) => transitions.Find(t => t.name == name);
-        public Transition GetTransitionAt(int index) => transitions[index];
+        public int numChildren
+        {
+            get { return children.Count; }
+        }
+
+        public GObject GetChild(string name)
+        {
+            return children.Find(c => c.name == name);
+        }
+
+        public GObject GetChildAt(int index)
+        {
+            return children[index];
+        }
+
+        public Controller GetControllerAt(int index)
+        {
+            return controllers[index];
+        }
+
+        public Transition GetTransition(string name)
+        {
+            return transitions.Find(t => t.name == name);
+        }
+
+        public Transition GetTransitionAt(int index)
+        {
+            return transitions[index];
+        }
 
         // Builds the controllers, children and transitions, each kind in its order.
         public virtual void ConstructFromXML(XML xml)
@@ -207,9 +236,15 @@ namespace FairyGUI
     {
         static readonly Dictionary<string, Type> extensions = new Dictionary<string, Type>();
 
-        public static void SetPackageItemExtension(string url, Type type) => extensions[url] = type;
+        public static void SetPackageItemExtension(string url, Type type)
+        {
+            extensions[url] = type;
+        }
 
-        internal static Type GetExtension(string url) => extensions.TryGetValue(url, out Type type) ? type : null;
+        internal static Type GetExtension(string url)
+        {
+            return extensions.TryGetValue(url, out Type type) ? type : null;
+        }
     }
 
     public static class UIConfig
@@ -242,7 +277,10 @@ namespace FairyGUI
     {
         static GRoot instance;
 
-        public static GRoot inst => instance ?? (instance = new GRoot());
+        public static GRoot inst
+        {
+            get { return instance ?? (instance = new GRoot()); }
+        }
 
         // The windows showing, in the order they were shown.
         public readonly List<Window> windows = new List<Window>();
@@ -254,7 +292,10 @@ namespace FairyGUI
         public bool modal;
         bool inited;
 
-        public bool isShowing => GRoot.inst.windows.Contains(this);
+        public bool isShowing
+        {
+            get { return GRoot.inst.windows.Contains(this); }
+        }
 
         public void Show()
         {
@@ -274,7 +315,10 @@ namespace FairyGUI
         {
         }
 
-        public void Dispose() => GRoot.inst.windows.Remove(this);
+        public void Dispose()
+        {
+            GRoot.inst.windows.Remove(this);
+        }
 
         protected virtual void OnInit()
         {
