@@ -15,6 +15,11 @@ namespace Play
     public static class Host
     {
         static bool registered;
+        static readonly Dictionary<string, string> menuButtons = new Dictionary<string, string> {
+            { "start", "n3" }, { "reset", "n8" }, { "exit", "n9" }, { "ad", "n10" } };
+        static readonly Dictionary<string, char> cells = new Dictionary<string, char> {
+            { "hongtu", '#' }, { "background", '.' }, { "role", 'P' }, { "yuanqiu", 'B' }, { "huangtu", 'E' },
+            { "men", 'D' }, { "jianci", '^' }, { "kaiguan", 'S' }, { "jiguanzhuan_001", 'G' }, { "jiguanzhuan_002", 'g' } };
 
         public static void Main()
         {
@@ -134,9 +139,7 @@ namespace Play
                 case "reset":
                 case "exit":
                 case "ad":
-                    var menu = GRoot.inst.windows.LastOrDefault();
-                    string button = new Dictionary<string, string> { { "start", "n3" }, { "reset", "n8" }, { "exit", "n9" }, { "ad", "n10" } }[words[0]];
-                    menu?.contentPane.GetChild(button).Click();
+                    GRoot.inst.windows.LastOrDefault()?.contentPane.GetChild(menuButtons[words[0]]).Click();
                     break;
                 case "w":
                 case "a":
@@ -251,9 +254,6 @@ namespace Play
 
         static char Cell(string sprite)
         {
-            var cells = new Dictionary<string, char> {
-                { "hongtu", '#' }, { "background", '.' }, { "role", 'P' }, { "yuanqiu", 'B' }, { "huangtu", 'E' },
-                { "men", 'D' }, { "jianci", '^' }, { "kaiguan", 'S' }, { "jiguanzhuan_001", 'G' }, { "jiguanzhuan_002", 'g' } };
             return cells.First(c => sprite.StartsWith(c.Key)).Value;
         }
     }
