@@ -57,11 +57,11 @@ public class BlockMove : MapBase
         }
         // Falling takes priority: if the cell below is empty, the block drops to the lowest empty
         // cell in its column.
-        if (Pos.x + 1 < Data.GameData.ArrayX && SingletonMono<MapCreate>.instance.map[Pos.x + 1, Pos.y] == 1)
+        if (Pos.x + 1 < Data.GameData.ArrayY && SingletonMono<MapCreate>.instance.map[Pos.x + 1, Pos.y] == 1)
         {
             IsMoving = true;
             tmpX = Pos.x;
-            while (tmpX + 1 < Data.GameData.ArrayX)
+            while (tmpX + 1 < Data.GameData.ArrayY)
             {
                 if (SingletonMono<MapCreate>.instance.map[tmpX + 1, Pos.y] != 1)
                 {
@@ -123,7 +123,7 @@ public class BlockMove : MapBase
             {
                 // If a fall follows, this step leaves the state alone and the fall tween completes
                 // the move.
-                if (Pos.x + 1 < Data.GameData.ArrayX && SingletonMono<MapCreate>.instance.map[Pos.x + 1, Pos.y] == 1)
+                if (Pos.x + 1 < Data.GameData.ArrayY && SingletonMono<MapCreate>.instance.map[Pos.x + 1, Pos.y] == 1)
                 {
                     return;
                 }
@@ -133,10 +133,10 @@ public class BlockMove : MapBase
             }).SetEase(Ease.Linear));
 
             // 右边空
-            if (Pos.x + 1 < Data.GameData.ArrayX && SingletonMono<MapCreate>.instance.map[Pos.x + 1, Pos.y] == 1)
+            if (Pos.x + 1 < Data.GameData.ArrayY && SingletonMono<MapCreate>.instance.map[Pos.x + 1, Pos.y] == 1)
             {
                 tmpX = Pos.x;
-                while (tmpX + 1 < Data.GameData.ArrayX)
+                while (tmpX + 1 < Data.GameData.ArrayY)
                 {
                     if (SingletonMono<MapCreate>.instance.map[tmpX + 1, Pos.y] != 1)
                     {
@@ -162,11 +162,11 @@ public class BlockMove : MapBase
             {
                 if (leftOrRight == 1)
                 {
-                    SingletonMono<PlayerMove>.instance.curAction = Data.PlayerActionType.IdleToLeft;
+                    SingletonMono<PlayerMove>.instance.curAction = Data.PlayerActionType.IdleToRight;
                 }
                 else
                 {
-                    SingletonMono<PlayerMove>.instance.curAction = Data.PlayerActionType.IdleToRight;
+                    SingletonMono<PlayerMove>.instance.curAction = Data.PlayerActionType.IdleToLeft;
                 }
                 SingletonMono<PlayerMove>.instance.IdleMove(leftOrRight);
             }
@@ -189,7 +189,6 @@ public class BlockMove : MapBase
         IsMoving = true;
         nextMove = false;
         destroy = false;
-        // The column bound reuses ArrayX, which holds only while the grid is square.
         while (tmpY + leftOrRight < Data.GameData.ArrayX && tmpY + leftOrRight >= 0)
         {
             if (SingletonMono<MapCreate>.instance.map[Pos.x, tmpY + leftOrRight] != 1)
@@ -297,7 +296,7 @@ public class BlockMove : MapBase
         float x = Data.GameData.StartX + Pos.y * Data.GameData.OffsetX;
         float y = Data.GameData.StartY - Pos.x * Data.GameData.OffsetY;
         transform.position = new Vector3(x, y, 0);
-        SingletonMono<MapCreate>.instance.map[lastLastX, lastLastY] = 1;
+        SingletonMono<MapCreate>.instance.map[lastLastX, lastLastY] = 5;
         SingletonMono<MapCreate>.instance.map[curX, curY] = 1;
     }
 }

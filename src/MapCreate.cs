@@ -51,8 +51,8 @@ public class MapCreate : SingletonMono<MapCreate> {
         Name = "MapCreate";
         Camera.main.GetComponent<AudioSource>().volume = 0.6f;
         //读取
-        map = new int[GameData.ArrayX, GameData.ArrayY];
-		mapObj = new GameObject[GameData.ArrayX,GameData.ArrayY];
+        map = new int[GameData.ArrayY, GameData.ArrayX];
+		mapObj = new GameObject[GameData.ArrayY,GameData.ArrayX];
 		targetKaiJi = new Dictionary<KaiGuan, List<JiGuan>>();
 		kaiguanPos = new Dictionary<char, Vector2>();
 		kaiguan = new Dictionary<char, KaiGuan>();
@@ -113,8 +113,8 @@ public class MapCreate : SingletonMono<MapCreate> {
             }
         }
 
-        for (int i = 0; i < GameData.ArrayX; ++i) {
-            for (int j = 0; j < GameData.ArrayY; ++j) {
+        for (int i = 0; i < GameData.ArrayY; ++i) {
+            for (int j = 0; j < GameData.ArrayX; ++j) {
                 // Columns run along x and rows run down y, so row i sits i * OffsetY below StartY.
                 float posX = GameData.StartX + j * GameData.OffsetX;
                 float posY = GameData.StartY - i * GameData.OffsetY;
@@ -248,8 +248,8 @@ public class MapCreate : SingletonMono<MapCreate> {
     /// "background1_0N" or "background2_0N", so this suits themes 0 to 8.
     /// </summary>
     public void OnValueChange(int index) {
-        for (int i = 0; i < GameData.ArrayX; ++i) {
-            for (int j = 0; j < GameData.ArrayY; ++j) {
+        for (int i = 0; i < GameData.ArrayY; ++i) {
+            for (int j = 0; j < GameData.ArrayX; ++j) {
                 // The grid pass already turned 14 into 2, so this skip only matters for a 14
                 // stored later.
                 if (MapCreate.instance.map[i, j] == 14) continue;

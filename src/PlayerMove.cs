@@ -87,60 +87,53 @@ public class PlayerMove : SingletonMono<PlayerMove>
         {
             if (MapCreate.instance.map[x + flyOrIdle, y] == 1)
             {
-                if (x + flyOrIdle * 2 < Data.GameData.ArrayY)
+                if (x + flyOrIdle * 2 < Data.GameData.ArrayY && x + flyOrIdle * 2 >= 0 && MapCreate.instance.map[x + flyOrIdle * 2, y] == 1)
                 {
-                    if (MapCreate.instance.map[x + flyOrIdle * 2, y] == 1)
+                    spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role_01);
+                    // Map, x and state change only in OnComplete, so they keep the old cell
+                    // while the tween plays.
+                    mySequence.Append(transform.DOMoveY(transform.position.y - flyOrIdle * 2 * Data.GameData.OffsetY, moveTimeOffset * 2).OnComplete(() =>
                     {
-                        spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role_01);
-                        // Map, x and state change only in OnComplete, so they keep the old cell
-                        // while the tween plays.
-                        mySequence.Append(transform.DOMoveY(transform.position.y - flyOrIdle * 2 * Data.GameData.OffsetY, moveTimeOffset * 2).OnComplete(() =>
+                        curAction = Data.PlayerActionType.None;
+                        if (flyOrIdle == 1)
                         {
-                            curAction = Data.PlayerActionType.None;
-                            if (flyOrIdle == 1)
-                            {
-                                CureState = Data.PlayerStateType.Idle;
-                            }
-                            else
-                            {
-                                CureState = Data.PlayerStateType.Fly;
-                            }
-                            spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role);
-                            MapCreate.instance.map[x + flyOrIdle * 2, y] = 11;
-                            MapCreate.instance.map[x, y] = 1;
-                            x = x + flyOrIdle * 2;
-                        }).SetEase(Ease.Linear));
-                    }
-                    else if (MapCreate.instance.map[x + flyOrIdle, y] == 1)
-                    {
-                        spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role_01);
-                        mySequence.Append(transform.DOMoveY(transform.position.y - flyOrIdle * Data.GameData.OffsetY, moveTimeOffset).OnComplete(() =>
+                            CureState = Data.PlayerStateType.Idle;
+                        }
+                        else
                         {
-                            curAction = Data.PlayerActionType.None;
-                            if (flyOrIdle == 1)
-                            {
-                                CureState = Data.PlayerStateType.Idle;
-                            }
-                            else
-                            {
-                                CureState = Data.PlayerStateType.Fly;
-                            }
-                            spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role);
-                            MapCreate.instance.map[x + flyOrIdle, y] = 11;
-                            MapCreate.instance.map[x, y] = 1;
-                            x = x + flyOrIdle;
-                        }).SetEase(Ease.Linear));
-                    }
+                            CureState = Data.PlayerStateType.Fly;
+                        }
+                        spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role);
+                        MapCreate.instance.map[x + flyOrIdle * 2, y] = 11;
+                        MapCreate.instance.map[x, y] = 1;
+                        x = x + flyOrIdle * 2;
+                    }).SetEase(Ease.Linear));
                 }
                 else
                 {
-                    // Each path that starts no tween resets curAction, or CheckInput would block
-                    // input for good.
-                    curAction = Data.PlayerActionType.None;
+                    spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role_01);
+                    mySequence.Append(transform.DOMoveY(transform.position.y - flyOrIdle * Data.GameData.OffsetY, moveTimeOffset).OnComplete(() =>
+                    {
+                        curAction = Data.PlayerActionType.None;
+                        if (flyOrIdle == 1)
+                        {
+                            CureState = Data.PlayerStateType.Idle;
+                        }
+                        else
+                        {
+                            CureState = Data.PlayerStateType.Fly;
+                        }
+                        spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role);
+                        MapCreate.instance.map[x + flyOrIdle, y] = 11;
+                        MapCreate.instance.map[x, y] = 1;
+                        x = x + flyOrIdle;
+                    }).SetEase(Ease.Linear));
                 }
             }
             else
             {
+                // Each path that starts no tween resets curAction, or CheckInput would block
+                // input for good.
                 curAction = Data.PlayerActionType.None;
             }
 
@@ -182,19 +175,19 @@ public class PlayerMove : SingletonMono<PlayerMove>
                     y = y + leftOrRight;
                     // Ends the action only when there is nothing to fall into; otherwise the fall
                     // tween below resets it.
-                    if (x + 1 >= Data.GameData.ArrayX || x + 1 < Data.GameData.ArrayX &&  MapCreate.instance.map[x + 1, y] != 1)
+                    if (x + 1 >= Data.GameData.ArrayY || x + 1 < Data.GameData.ArrayY &&  MapCreate.instance.map[x + 1, y] != 1)
                     {
                         curAction = Data.PlayerActionType.None;
                         lastInputAction = Data.PlayerActionType.None;
                     }
                 }).SetEase(Ease.Linear));
-                if (x + 1 < Data.GameData.ArrayX && MapCreate.instance.map[x + 1, y + leftOrRight] == 1)
+                if (x + 1 < Data.GameData.ArrayY && MapCreate.instance.map[x + 1, y + leftOrRight] == 1)
                 {
                     // tmpX ends on the lowest free row below; free rows x+1..x+3 give tmpX = x+3.
                     tmpX = x;
                     while (true)
                     {
-                        if (tmpX + 1 >= Data.GameData.ArrayX) break;
+                        if (tmpX + 1 >= Data.GameData.ArrayY) break;
                         if (MapCreate.instance.map[tmpX + 1, y + leftOrRight] != 1)
                         {
                             break;
@@ -274,8 +267,8 @@ public class PlayerMove : SingletonMono<PlayerMove>
         // 0.01 = 0.03 s.
         mySequence.Append(transform.DOMoveX(transform.position.x + (tmpY - y) * Data.GameData.OffsetX, leftOrRight * (tmpY - y) * moveTimeOffset).OnComplete(() =>
         {
-            MapCreate.instance.map[x, tmpY] = 11;
             MapCreate.instance.map[x, y] = 1;
+            MapCreate.instance.map[x, tmpY] = 11;
             y = tmpY;
         }).SetEase(Ease.Linear));
         mySequence.Append(transform.DOMoveY(transform.position.y - (tmpX - x) * Data.GameData.OffsetY, (tmpX - x) * moveTimeOffset).OnComplete(() =>
@@ -284,8 +277,8 @@ public class PlayerMove : SingletonMono<PlayerMove>
             curAction = Data.PlayerActionType.None;
             CureState = Data.PlayerStateType.Idle;
             spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role);
-            MapCreate.instance.map[tmpX, tmpY] = 11;
             MapCreate.instance.map[x, y] = 1;
+            MapCreate.instance.map[tmpX, tmpY] = 11;
             x = tmpX;
         }).OnStart(() =>
         {

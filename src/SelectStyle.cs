@@ -21,8 +21,8 @@ public class SelectStyle : MonoBehaviour {
     public void OnValueChange(int index) {
         if (lastIndex != index) {
 
-            for(int i = 0; i < Data.GameData.ArrayX; i++) {
-                for (int j = 0; j < Data.GameData.ArrayY; j++) {
+            for(int i = 0; i < Data.GameData.ArrayY; i++) {
+                for (int j = 0; j < Data.GameData.ArrayX; j++) {
 
                     // background3 tiles keep their sprite under every theme.
                     if (SingletonMono<MapCreate>.instance.map[i, j] == (int)Data.MapType.background3)

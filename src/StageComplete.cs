@@ -35,7 +35,7 @@ public class StageComplete : MonoBehaviour
         }
         else
         {
-            if (Data.GameData.Stage < 25)
+            if (Data.GameData.Stage < 25 && Data.GameData.Stage == Data.GameData.CurStage)
             {
                 Data.GameData.Stage++;
             }

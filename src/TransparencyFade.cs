@@ -44,7 +44,7 @@ public class TransparencyFade : MonoBehaviour {
 		float i = 0;
 		// Each frame updates one renderer and advances i by that frame's share of time, so the
 		// whole fade still takes about time seconds.
-		while( i < 1 ) {
+		while( i < 1 && renderers.Length > 0 ) {
 			foreach( Renderer r in renderers ) {
 				float alpha = Mathf.Lerp( 0, 1, i );
 				r.material.color = new Color( r.material.color.r, r.material.color.g, r.material.color.b, alpha );
@@ -62,7 +62,7 @@ public class TransparencyFade : MonoBehaviour {
 	IEnumerator FadeOutCoroutine( float time ) {
 
 		float i = 0;
-		while( i < 1 ) {
+		while( i < 1 && renderers.Length > 0 ) {
 			foreach( Renderer r in renderers ) {
 				float alpha = Mathf.Lerp( 0, 1, 1 - i );
 				r.material.color = new Color( r.material.color.r, r.material.color.g, r.material.color.b, alpha );

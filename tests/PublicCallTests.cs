@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Threading.Tasks;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -30,7 +31,7 @@ public class PublicCallTests : GameTest
         earth.Re();
         Assert.Equal((14, 1, 1f), (Player.X, Player.Y, Player.transform.rotation.w));
         Assert.Equal((14, 2, GameDataX(2)), (block.Pos.x, block.Pos.y, block.transform.position.x));
-        Assert.Equal(new[] { 11, 4 }, new[] { Map[14, 1], Map[12, 1] });
+        Assert.Equal(new[] { 11, 4, 5, 1 }, new[] { Map[14, 1], Map[12, 1], Map[14, 2], Map[14, 3] });
         Assert.True(earth.gameObject.activeSelf);
         Player.Re();
         block.Re();
@@ -64,6 +65,7 @@ public class PublicCallTests : GameTest
         var swapper = go.AddComponent<MaterialSwapper>();
         SetField(swapper, "newMaterial", new Material { color = new Color(1, 0, 0, 1) });
         var fade = go.AddComponent<TransparencyFade>();
+        var bare = new GameObject("Bare").AddComponent<TransparencyFade>();
         var spin = go.AddComponent<AdditiveTransform>();
         var burst = new GameObject("Burst");
         var master = burst.AddComponent<ParticleMaster>();
@@ -86,6 +88,7 @@ public class PublicCallTests : GameTest
         fade.FadeIn(0.2f);
         Engine.Run(0.3f);
         Assert.Equal(1, renderer.material.color.a);
+        Assert.True(Task.Run(() => bare.FadeOut(0.2f)).Wait(2000));
 
         spin.Rotation = Quaternion.Euler(new Vector3(0, 0, 90));
         Engine.Run(2 / 30f);

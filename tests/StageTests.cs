@@ -55,13 +55,24 @@ public class StageTests : GameTest
     }
 
     [Fact]
+    public void FlyRisesOneRowIntoAnOpeningInTheTopWall()
+    {
+        Play(1, "P", "#", "", "", "", "", "", "", "", "", "", "", "", "");
+        Map[0, 1] = 1;
+        Do("w");
+        Assert.Equal((0, Data.PlayerStateType.Fly), (Player.X, Player.CureState));
+    }
+
+    [Fact]
     public void FlyingSidewaysSlidesUntilBlockedThenFalls()
     {
-        Play(1, "...#", "....", "P...");
+        Play(1, "....#", "#...", ".P..");
         Do("w", "d");
-        Assert.Equal((14, 3, Data.PlayerStateType.Idle), (Player.X, Player.Y, Player.CureState));
-        Assert.Equal(11, Map[14, 3]);
-        Assert.Equal(1, Printed("sound: fly"));
+        Assert.Equal((14, 4, Data.PlayerStateType.Idle), (Player.X, Player.Y, Player.CureState));
+        Assert.Equal(11, Map[14, 4]);
+        Do("w", "a");
+        Assert.Equal((12, 1, 11), (Player.X, Player.Y, Map[12, 1]));
+        Assert.Equal(2, Printed("sound: fly"));
     }
 
     [Fact]
@@ -150,6 +161,8 @@ public class StageTests : GameTest
         Assert.Equal("FinishLevel Level_1", Calls.Last());
         Engine.Run(0.4f);
         Assert.Equal("StartLevel Level_2", Calls.Last());
+        Assert.Equal((2, 2), (Data.GameData.Stage, Data.GameData.CurStage));
+        Do("stage 1", "d");
         Assert.Equal((2, 2), (Data.GameData.Stage, Data.GameData.CurStage));
     }
 

@@ -231,19 +231,19 @@ namespace Play
             var stages = Dropdown<SelectStage>();
             text.AppendLine("stage " + Data.GameData.CurStage + ", scene " + Engine.scene + ", " + UnityEngine.Screen.orientation);
             text.AppendLine("stages: " + string.Join(" ", stages.options.Select((s, i) => i == stages.value ? "[" + s + "]" : s)));
-            var top = new SpriteRenderer[Data.GameData.ArrayX, Data.GameData.ArrayY];
+            var top = new SpriteRenderer[Data.GameData.ArrayY, Data.GameData.ArrayX];
             foreach (var r in Engine.FindAll<SpriteRenderer>().Where(r => r.sprite != null))
             {
                 int row = (int)Math.Round((Data.GameData.StartY - r.transform.position.y) / Data.GameData.OffsetY);
                 int col = (int)Math.Round((r.transform.position.x - Data.GameData.StartX) / Data.GameData.OffsetX);
-                if (row >= 0 && row < Data.GameData.ArrayX && col >= 0 && col < Data.GameData.ArrayY && (top[row, col] == null || top[row, col].sortingOrder <= r.sortingOrder))
+                if (row >= 0 && row < Data.GameData.ArrayY && col >= 0 && col < Data.GameData.ArrayX && (top[row, col] == null || top[row, col].sortingOrder <= r.sortingOrder))
                 {
                     top[row, col] = r;
                 }
             }
-            for (int row = 0; row < Data.GameData.ArrayX; row++)
+            for (int row = 0; row < Data.GameData.ArrayY; row++)
             {
-                for (int col = 0; col < Data.GameData.ArrayY; col++)
+                for (int col = 0; col < Data.GameData.ArrayX; col++)
                 {
                     text.Append(top[row, col] == null ? ' ' : Cell(top[row, col].sprite.name));
                 }
