@@ -1,6 +1,6 @@
 using System;
 using System.Reflection;
-using System.Threading.Tasks;
+using System.Threading;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -88,7 +88,9 @@ public class PublicCallTests : GameTest
         fade.FadeIn(0.2f);
         Engine.Run(0.3f);
         Assert.Equal(1, renderer.material.color.a);
-        Assert.True(Task.Run(() => bare.FadeOut(0.2f)).Wait(2000));
+        var fading = new Thread(() => bare.FadeOut(0.2f)) { IsBackground = true };
+        fading.Start();
+        Assert.True(fading.Join(2000));
 
         spin.Rotation = Quaternion.Euler(new Vector3(0, 0, 90));
         Engine.Run(2 / 30f);
