@@ -10,7 +10,7 @@ using DG.Tweening;
 public class PlayerMove : SingletonMono<PlayerMove>
 {
     public Data.PlayerStateType curState;
-    public Data.PlayerStateType CureState
+    public Data.PlayerStateType CurState
     {
         get { return curState; }
         set { curState = value; }
@@ -97,11 +97,11 @@ public class PlayerMove : SingletonMono<PlayerMove>
                         curAction = Data.PlayerActionType.None;
                         if (flyOrIdle == 1)
                         {
-                            CureState = Data.PlayerStateType.Idle;
+                            CurState = Data.PlayerStateType.Idle;
                         }
                         else
                         {
-                            CureState = Data.PlayerStateType.Fly;
+                            CurState = Data.PlayerStateType.Fly;
                         }
                         spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role);
                         MapCreate.instance.map[x + flyOrIdle * 2, y] = 11;
@@ -117,11 +117,11 @@ public class PlayerMove : SingletonMono<PlayerMove>
                         curAction = Data.PlayerActionType.None;
                         if (flyOrIdle == 1)
                         {
-                            CureState = Data.PlayerStateType.Idle;
+                            CurState = Data.PlayerStateType.Idle;
                         }
                         else
                         {
-                            CureState = Data.PlayerStateType.Fly;
+                            CurState = Data.PlayerStateType.Fly;
                         }
                         spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role);
                         MapCreate.instance.map[x + flyOrIdle, y] = 11;
@@ -205,7 +205,7 @@ public class PlayerMove : SingletonMono<PlayerMove>
                             MapCreate.instance.map[tmpX, y] = 11;
                             MapCreate.instance.map[x, y] = 1;
                             curAction = Data.PlayerActionType.None;
-                            CureState = Data.PlayerStateType.Idle;
+                            CurState = Data.PlayerStateType.Idle;
                             spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role);
                             x = tmpX;
                         }).SetEase(Ease.Linear));
@@ -275,7 +275,7 @@ public class PlayerMove : SingletonMono<PlayerMove>
         {
             lastInputAction = Data.PlayerActionType.None;
             curAction = Data.PlayerActionType.None;
-            CureState = Data.PlayerStateType.Idle;
+            CurState = Data.PlayerStateType.Idle;
             spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role);
             MapCreate.instance.map[x, y] = 1;
             MapCreate.instance.map[tmpX, tmpY] = 11;
@@ -290,7 +290,7 @@ public class PlayerMove : SingletonMono<PlayerMove>
             {
                 lastInputAction = Data.PlayerActionType.None;
                 curAction = Data.PlayerActionType.None;
-                CureState = Data.PlayerStateType.Idle;
+                CurState = Data.PlayerStateType.Idle;
                 spriteRenderer.sprite = ResManager.Instance.GetSprite(Data.MapType.role);
             }
         }).SetEase(Ease.Linear).SetDelay(0.1f));
@@ -362,33 +362,33 @@ public class PlayerMove : SingletonMono<PlayerMove>
 
     public void DoKeyDownLeft()
     {
-        if (CureState == Data.PlayerStateType.Idle)
+        if (CurState == Data.PlayerStateType.Idle)
         {
             curAction = Data.PlayerActionType.IdleToLeft;
         }
-        else if (CureState == Data.PlayerStateType.Fly)
+        else if (CurState == Data.PlayerStateType.Fly)
         {
             curAction = Data.PlayerActionType.FlyToLeft;
         }
     }
     public void DoKeyDownRight()
     {
-        if (CureState == Data.PlayerStateType.Idle)
+        if (CurState == Data.PlayerStateType.Idle)
         {
             curAction = Data.PlayerActionType.IdleToRight;
         }
-        else if (CureState == Data.PlayerStateType.Fly)
+        else if (CurState == Data.PlayerStateType.Fly)
         {
             curAction = Data.PlayerActionType.FlyToRight;
         }
     }
     public void DoKeyDownUpOrDown()
     {
-        if (CureState == Data.PlayerStateType.Idle)
+        if (CurState == Data.PlayerStateType.Idle)
         {
             curAction = Data.PlayerActionType.IdleToFly;
         }
-        else if (CureState == Data.PlayerStateType.Fly)
+        else if (CurState == Data.PlayerStateType.Fly)
         {
             curAction = Data.PlayerActionType.FlyToIdle;
         }
@@ -404,7 +404,7 @@ public class PlayerMove : SingletonMono<PlayerMove>
         lastInputAction = Data.PlayerActionType.None;
         curAction = Data.PlayerActionType.None;
         lastState.Pop();
-        CureState = lastState.Peek();
+        CurState = lastState.Peek();
         lastRot.Pop();
         transform.rotation = lastRot.Peek();
         int xx = lastX.Pop();

@@ -46,9 +46,9 @@ public class StageTests : GameTest
     {
         Play(1, ".#", "..", "P.");
         Do("w");
-        Assert.Equal((12, Data.PlayerStateType.Fly), (Player.X, Player.CureState));
+        Assert.Equal((12, Data.PlayerStateType.Fly), (Player.X, Player.CurState));
         Do("up");
-        Assert.Equal((14, Data.PlayerStateType.Idle), (Player.X, Player.CureState));
+        Assert.Equal((14, Data.PlayerStateType.Idle), (Player.X, Player.CurState));
         Do("d", "w");
         Assert.Equal((13, 11), (Player.X, Map[13, 2]));
         Assert.Equal(2, Printed("sound: jump"));
@@ -60,7 +60,7 @@ public class StageTests : GameTest
         Play(1, "P", "#", "", "", "", "", "", "", "", "", "", "", "", "");
         Map[0, 1] = 1;
         Do("w");
-        Assert.Equal((0, Data.PlayerStateType.Fly), (Player.X, Player.CureState));
+        Assert.Equal((0, Data.PlayerStateType.Fly), (Player.X, Player.CurState));
     }
 
     [Fact]
@@ -68,7 +68,7 @@ public class StageTests : GameTest
     {
         Play(1, "....#", "#...", ".P..");
         Do("w", "d");
-        Assert.Equal((14, 4, Data.PlayerStateType.Idle), (Player.X, Player.Y, Player.CureState));
+        Assert.Equal((14, 4, Data.PlayerStateType.Idle), (Player.X, Player.Y, Player.CurState));
         Assert.Equal(11, Map[14, 4]);
         Do("w", "a");
         Assert.Equal((12, 1, 11), (Player.X, Player.Y, Map[12, 1]));
