@@ -229,7 +229,7 @@ public class BlockMove : MapBase
             }
             if (destroy)
             {
-                SingletonMono<MapCreate>.instance.DestroyHunagTu(Pos.x, tmpY + leftOrRight);
+                SingletonMono<MapCreate>.instance.DestroyHuangTu(Pos.x, tmpY + leftOrRight);
                 SingletonMono<MapCreate>.instance.map[Pos.x, tmpY + leftOrRight] = 1;
                 SetDelay();
             }
@@ -258,7 +258,7 @@ public class BlockMove : MapBase
                 }
                 if (destroy)
                 {
-                    SingletonMono<MapCreate>.instance.DestroyHunagTu(Pos.x, tmpY + leftOrRight);
+                    SingletonMono<MapCreate>.instance.DestroyHuangTu(Pos.x, tmpY + leftOrRight);
                     SingletonMono<MapCreate>.instance.map[Pos.x, tmpY + leftOrRight] = 1;
                     SetDelay();
                 }

@@ -23,7 +23,7 @@ public class HuangTu : MapBase
             if (SingletonMono<PlayerMove>.instance.lastInputAction == Data.PlayerActionType.FlyToLeft && Pos.y < SingletonMono<PlayerMove>.instance.Y ||
                 SingletonMono<PlayerMove>.instance.lastInputAction == Data.PlayerActionType.FlyToRight && Pos.y > SingletonMono<PlayerMove>.instance.Y)
             {
-                SingletonMono<MapCreate>.instance.DestroyHunagTu(Pos.x, Pos.y);
+                SingletonMono<MapCreate>.instance.DestroyHuangTu(Pos.x, Pos.y);
                 SingletonMono<MapCreate>.instance.map[Pos.x, Pos.y] = 1;
             }
         }

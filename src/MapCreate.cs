@@ -275,9 +275,9 @@ public class MapCreate : SingletonMono<MapCreate> {
     /// Returns the first earth piece at (x, y) or null when none matches.
     /// </summary>
     public HuangTu FindHuangTu(int x, int y) {
-        foreach (var hantu in huangTus) {
-            if (hantu.CheckPos(x, y))
-                return hantu;
+        foreach (var huangTu in huangTus) {
+            if (huangTu.CheckPos(x, y))
+                return huangTu;
         }
         return null;
     }
@@ -286,7 +286,7 @@ public class MapCreate : SingletonMono<MapCreate> {
     /// Plays the sound and destroys the object only when a piece is found; it is not removed from
     /// huangTus.
     /// </summary>
-    public void DestroyHunagTu(int x, int y) {
+    public void DestroyHuangTu(int x, int y) {
         var huangTu = FindHuangTu(x, y);
         if (huangTu != null) {
             Camera.main.GetComponent<AudioSource>().PlayOneShot(Resources.Load<AudioClip>("Audios/destroyhuangtu"));
