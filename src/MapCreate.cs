@@ -64,51 +64,51 @@ public class MapCreate : SingletonMono<MapCreate> {
         // entry; others throw.
         Camera.main.transform.position = camPos[GameData.CurStage - 1];
         Camera.main.fieldOfView = camFieldView[GameData.CurStage - 1];
-        var textAsset = Resources.Load<TextAsset>("Map/map" + GameData.CurStage.ToString("D2")).text;
+        var text = Resources.Load<TextAsset>("Map/map" + GameData.CurStage.ToString("D2")).text;
         // Splitting on both '\n' and '\r' turns each CRLF into an empty entry, which the loop
         // below skips.
-        string[] strs = textAsset.Split(new char[] { '\n', '\r' });
-        string[] str = new string[GameData.ArrayY];
+        string[] lines = text.Split(new char[] { '\n', '\r' });
+        string[] rows = new string[GameData.ArrayY];
         int curLine = 0;
         // Collapses the text into at most GameData.ArrayY non-empty rows, in file order.
-        for (int i = 0; i < strs.Length; ++i) {
-            if (strs[i] == string.Empty) continue;
+        for (int i = 0; i < lines.Length; ++i) {
+            if (lines[i] == string.Empty) continue;
             // Trim returns a new string and its result is discarded here, so each stored line
             // keeps any leading or trailing spaces.
-            strs[i].Trim();
+            lines[i].Trim();
             // Throws IndexOutOfRangeException if the file holds more than GameData.ArrayY
             // non-empty lines.
-            str[curLine++] = strs[i];
+            rows[curLine++] = lines[i];
         }
 
         // Row i of the file becomes map[i, *], so map's first index runs over lines; a row never
         // filled stays null and throws on Split.
-        for (int i = 0; i < str.Length; ++i) {
-            string[] num = str[i].Split('\t');
-            for (int j = 0; j < num.Length; ++j) {
-                num[j].Trim();
+        for (int i = 0; i < rows.Length; ++i) {
+            string[] cells = rows[i].Split('\t');
+            for (int j = 0; j < cells.Length; ++j) {
+                cells[j].Trim();
                 // A cell that starts with a letter is a linked piece: the letter is the link key
                 // and the rest is the tile code, so "a6" gives key 'a' and code 6.
-                if (char.IsLetter(num[j][0])) {
-                    map[i, j] = int.Parse(num[j].Substring(1, num[j].Length - 1));
+                if (char.IsLetter(cells[j][0])) {
+                    map[i, j] = int.Parse(cells[j].Substring(1, cells[j].Length - 1));
                     if (map[i, j] == 6 || map[i, j] == 15) {
                         // Switch codes 6 and 15 take one cell per letter; a second switch with the
                         // same letter throws on Add.
-                        kaiguanPos.Add(num[j][0], new Vector2(i, j));
+                        kaiguanPos.Add(cells[j][0], new Vector2(i, j));
                     } else if (map[i, j] == 7 || map[i, j] == 8) {
                         // Trap codes 7 and 8 may share a letter across many cells, so each key
                         // gathers a list of positions.
-                        if (!jiguanPos.ContainsKey(num[j][0])) {
+                        if (!jiguanPos.ContainsKey(cells[j][0])) {
                             var l = new List<Vector2>();
                             l.Add(new Vector2(i, j));
-                            jiguanPos.Add(num[j][0], l);
+                            jiguanPos.Add(cells[j][0], l);
                         } else {
-                            jiguanPos[num[j][0]].Add(new Vector2(i, j));
+                            jiguanPos[cells[j][0]].Add(new Vector2(i, j));
                         }
                     }
                 } else {
                     // Every unlettered cell must be a plain integer, or int.Parse throws.
-                    map[i, j] = int.Parse(num[j]);
+                    map[i, j] = int.Parse(cells[j]);
                 }
             }
         }

@@ -407,19 +407,19 @@ public class PlayerMove : SingletonMono<PlayerMove>
         CurState = lastState.Peek();
         lastRot.Pop();
         transform.rotation = lastRot.Peek();
-        int xx = lastX.Pop();
-        int yy = lastY.Pop();
-        int xxx = lastX.Peek();
-        int yyy = lastY.Peek();
-        SetXY(xxx, yyy);
+        int curX = lastX.Pop();
+        int curY = lastY.Pop();
+        int lastLastX = lastX.Peek();
+        int lastLastY = lastY.Peek();
+        SetXY(lastLastX, lastLastY);
         float targetX = Data.GameData.StartX + y * Data.GameData.OffsetX;
         float targetY = Data.GameData.StartY - x * Data.GameData.OffsetY;
         transform.position = new Vector3(targetX, targetY, 0);
         // Swaps the cells of the current and restored positions, carrying the player's map value
         // back.
-        int temp = MapCreate.instance.map[xx, yy];
-        MapCreate.instance.map[xx, yy] = MapCreate.instance.map[xxx, yyy];
-        MapCreate.instance.map[xxx, yyy] = temp;
+        int temp = MapCreate.instance.map[curX, curY];
+        MapCreate.instance.map[curX, curY] = MapCreate.instance.map[lastLastX, lastLastY];
+        MapCreate.instance.map[lastLastX, lastLastY] = temp;
     }
     public void StopMove()
     {

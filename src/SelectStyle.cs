@@ -31,11 +31,11 @@ public class SelectStyle : MonoBehaviour {
                     else if (SingletonMono<MapCreate>.instance.map[i, j] == 2 || SingletonMono<MapCreate>.instance.map[i, j] == 3) {
                         // Only raw values 2 and 3 are rethemed. Tiles already holding a themed
                         // value fall through to the background branch.
-                        string tt = ((Data.MapType)SingletonMono<MapCreate>.instance.map[i, j]).ToString();
+                        string bgName = ((Data.MapType)SingletonMono<MapCreate>.instance.map[i, j]).ToString();
                         // The last character is replaced by the theme number, so hongtu_002_01
                         // with index 1 becomes hongtu_002_02.
-                        tt = tt.Substring(0, tt.Length-1) + (index+1).ToString();
-                        SingletonMono<MapCreate>.instance.mapObj[i, j].GetComponent<SpriteRenderer>().sprite = SingletonBase<ResManager>.Instance.GetSprite( tt );
+                        bgName = bgName.Substring(0, bgName.Length-1) + (index+1).ToString();
+                        SingletonMono<MapCreate>.instance.mapObj[i, j].GetComponent<SpriteRenderer>().sprite = SingletonBase<ResManager>.Instance.GetSprite( bgName );
                     }
                     // background
                     else {
