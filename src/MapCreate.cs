@@ -137,7 +137,7 @@ public class MapCreate : SingletonMono<MapCreate> {
                         r.sprite = SingletonBase<ResManager>.Instance.GetSprite(MapType.background2_01);
                     }
                     if (map[i, j] == 11) {
-                        var player = (GameObject)Instantiate(SingletonBase<ResManager>.Instance.GetPrefabs("Player"), new Vector3(obj.transform.position.x,obj.transform.position.y,obj.transform.position.z), Quaternion.identity);
+                        var player = (GameObject)Instantiate(SingletonBase<ResManager>.Instance.GetPrefabs("Player"), obj.transform.position, Quaternion.identity);
                         var p = player.GetComponentInChildren<PlayerMove>();
                         p.SetXY(i, j);
                     } else if (map[i, j] == 10) {
@@ -252,7 +252,7 @@ public class MapCreate : SingletonMono<MapCreate> {
             for (int j = 0; j < GameData.ArrayX; ++j) {
                 // The grid pass already turned 14 into 2, so this skip only matters for a 14
                 // stored later.
-                if (MapCreate.instance.map[i, j] == 14) continue;
+                if (MapCreate.instance.map[i, j] == (int)MapType.background3) continue;
                 if (MapCreate.instance.map[i, j] == 2 || MapCreate.instance.map[i, j] == 3) {
                     string bgName = ((MapType)MapCreate.instance.map[i, j]).ToString();
                     bgName = bgName.Substring(0, bgName.Length - 1) + (index + 1);

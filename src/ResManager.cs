@@ -15,10 +15,9 @@ public class ResManager : SingletonBase<ResManager>
 		prefabs = new Dictionary<string, GameObject>();
 		sprites = new Dictionary<string, Sprite>();
 
-		// Sprites for the first 28 MapType values are keyed and loaded by enum name from
+		// Sprites for the MapType values below Total are keyed and loaded by enum name from
 		// Resources/Textures. A missing file stores null without an error.
-		int num = 28;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < (int)MapType.Total; i++)
 		{
 			string mapName = ((MapType)i).ToString();
 			sprites.Add(mapName, Resources.Load<Sprite>("Textures/" + mapName));
